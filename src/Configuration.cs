@@ -14,9 +14,9 @@ namespace Syrevo {
       get {
         if (instance == null && File.Exists(PathConfig)) {
           instance = (Configuration)Utility.TDeSerialize(PathConfig);
-          // The flag is static, so it is not serialized; it is true only when this session loaded
-          // a saved file.
-          persist = true;
+          // The flag is static, so it is not serialized; it is true only when this session read
+          // a saved file back.
+          persist = instance != null;
         }
         if (instance == null)
           instance = new Configuration();
