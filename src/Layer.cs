@@ -303,7 +303,7 @@ namespace Syrevo
 			if (++currentIndex > strokeList.Count)
 				currentIndex = strokeList.Count;
 
-			CacheManager.RemoveRear(this);
+			CacheManager.Caching(this);
 
 			Sketch.Instance.Modified = true;
 			return true;
