@@ -35,14 +35,12 @@ namespace Syrevo
 
 			private void NodeBox_MouseMove(object sender, MouseEventArgs e)
 			{
-				// With the left button held, capture is released and a caption-hit non-client
-				// click is sent, so Windows drags the control itself and its Move event updates
-				// the stroke. Otherwise the move is forwarded to the holder in holder coordinates
-				// (Left + e.X), so the holder keeps tracking the cursor over a handle.
+				// With the left button held, the handle's centre follows the mouse and its Move
+				// event updates the stroke. Otherwise the move is forwarded to the holder in holder
+				// coordinates (Left + e.X), so the holder keeps tracking the cursor over a handle.
 				if (e.Button == MouseButtons.Left)
 				{
-					this.Capture = false;
-					SendMessage(Handle, WM_NCLBUTTONDOWN, HT_CAPTION, 0);
+					Location = new Point(Left + e.X - Width / 2, Top + e.Y - Height / 2);
 				}
 				else
 					SendMessage(theHolder.Handle, WM_MOUSEMOVE, (int)MouseButtons.None, MakeLParam(Left + e.X, Top + e.Y));
