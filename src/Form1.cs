@@ -26,6 +26,7 @@ namespace Syrevo
         ToolStripComboBox penWidthBox = new ToolStripComboBox();
         ToolStripButton transparentButton = new ToolStripButton("Transparent");
         ToolStripMenuItem fileMenu = new ToolStripMenuItem("&File");
+        ToolStripSeparator recentFilesEnd = new ToolStripSeparator();
         string fileName;
 
         public Form1()
@@ -34,8 +35,15 @@ namespace Syrevo
             Size = new Size(900, 700);
 
             MenuStrip menu = new MenuStrip();
-            FillFileMenu();
-            fileMenu.DropDownOpening += delegate { FillFileMenu(); };
+            fileMenu.DropDownItems.AddRange(new ToolStripItem[] {
+                Item("&New", Keys.Control | Keys.N, delegate { NewSketch(); }),
+                Item("&Open...", Keys.Control | Keys.O, delegate { Open(null); }),
+                Item("&Save", Keys.Control | Keys.S, delegate { Save(fileName); }),
+                Item("Save &As...", Keys.None, delegate { Save(null); }),
+                new ToolStripSeparator(),
+                recentFilesEnd,
+                Item("E&xit", Keys.None, delegate { Close(); }) });
+            fileMenu.DropDownOpening += delegate { FillRecentFiles(); };
             ToolStripMenuItem editMenu = new ToolStripMenuItem("&Edit");
             editMenu.DropDownItems.AddRange(new ToolStripItem[] {
                 Item("&Undo", Keys.Control | Keys.Z, delegate { Undo(); }),
@@ -114,25 +122,21 @@ namespace Syrevo
         }
 
         /// <summary>
-        /// The File menu, with the recent files newest first.
+        /// Lists the recent files, newest first, between the two separators of the File menu.
         /// </summary>
-        void FillFileMenu()
+        void FillRecentFiles()
         {
-            fileMenu.DropDownItems.Clear();
-            fileMenu.DropDownItems.Add(Item("&New", Keys.Control | Keys.N, delegate { NewSketch(); }));
-            fileMenu.DropDownItems.Add(Item("&Open...", Keys.Control | Keys.O, delegate { Open(null); }));
-            fileMenu.DropDownItems.Add(Item("&Save", Keys.Control | Keys.S, delegate { Save(fileName); }));
-            fileMenu.DropDownItems.Add(Item("Save &As...", Keys.None, delegate { Save(null); }));
-            fileMenu.DropDownItems.Add(new ToolStripSeparator());
-            int number = 1;
+            // They start after New, Open, Save, Save As and a separator, at index 5.
+            while (fileMenu.DropDownItems[5] != recentFilesEnd)
+                fileMenu.DropDownItems.RemoveAt(5);
+            int number = 0;
             foreach (string filePath in Configuration.Instance.FilesMRU)
             {
                 string recentPath = filePath;
-                fileMenu.DropDownItems.Add(Item(number++ + " " + recentPath, Keys.None, delegate { Open(recentPath); }));
+                number++;
+                fileMenu.DropDownItems.Insert(4 + number, Item(number + " " + recentPath, Keys.None, delegate { Open(recentPath); }));
             }
-            if (number > 1)
-                fileMenu.DropDownItems.Add(new ToolStripSeparator());
-            fileMenu.DropDownItems.Add(Item("E&xit", Keys.None, delegate { Close(); }));
+            recentFilesEnd.Visible = number > 0;
         }
 
         internal void ChooseTool(string toolName)
