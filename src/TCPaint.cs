@@ -133,6 +133,7 @@ namespace Syrevo
 
         protected override void OnMouseDown(MouseEventArgs e)
         {
+            Focus();
             base.OnMouseDown(e);
             if (Resizing || e.Button != MouseButtons.Left)
                 return;
@@ -213,6 +214,11 @@ namespace Syrevo
                     // One Pencil draws one stroke, which its MouseUp has put on the layer.
                     if (tool is Pencil)
                         tool = null;
+                    // A click without a drag makes no box to reshape, and its handles would take
+                    // the second press of a double-click.
+                    TextEditer theText = tool as TextEditer;
+                    if (theText != null && theText.StartPoint == theText.EndPoint)
+                        DropHandles();
                     FocusBox();
                 }
                 Invalidate();
