@@ -51,7 +51,7 @@ namespace Syrevo
                 new ToolStripSeparator(),
                 Item("Cu&t", Keys.Control | Keys.X, delegate { CutToCB(); }),
                 Item("&Copy", Keys.Control | Keys.C, delegate { CopyToCB(); }),
-                Item("&Paste", Keys.Control | Keys.V, delegate { Paste(Clipboard.GetImage()); }),
+                Item("&Paste", Keys.Control | Keys.V, delegate { Paste(ClipboardImage()); }),
                 Item("&Delete", Keys.Delete, delegate { Delete(); }),
                 Item("Select &All", Keys.Control | Keys.A, delegate { SelectAll(); }) });
             menu.Items.Add(fileMenu);
@@ -248,6 +248,22 @@ namespace Syrevo
             {
                 canvas.Tool = null;
                 canvas.NewTool();
+            }
+        }
+
+        /// <summary>
+        /// The image on the clipboard, or null. Under Mono the clipboard holds the image that Copy
+        /// has disposed since, and reading it back throws.
+        /// </summary>
+        static Image ClipboardImage()
+        {
+            try
+            {
+                return Clipboard.GetImage();
+            }
+            catch (ArgumentException)
+            {
+                return null;
             }
         }
 

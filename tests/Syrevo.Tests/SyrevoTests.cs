@@ -443,17 +443,26 @@ namespace Syrevo.Tests
             Drag(10, 10, 50, 50);
             form.ChooseTool("Line");
             Drag(10, 80, 100, 80);
+            form.ChooseTool("Cut");
+            Drag(5, 5, 20, 20);
+            Drag(10, 10, 160, 10);
+            form.ChooseTool("Text");
+            Drag(10, 100, 200, 140);
+            canvas.Controls.OfType<TCTextBox>().Single().Text = "Hello";
             Assert.True(form.Save(path));
 
             form.NewSketch();
             Assert.Null(Layer.GetCurrentStroke());
             form.Open(path);
 
+            Assert.Equal("Hello", ((TextEditer)Layer.GetCurrentStroke()).TheText);
             Assert.Equal(Color.Black.ToArgb(), Argb(Shown(), 30, 30));
-            Assert.Equal(Color.Black.ToArgb(), Argb(Shown(), 50, 80));
+            Assert.Equal(Color.Black.ToArgb(), Argb(Shown(), 160, 15));
             Assert.False(Sketch.Instance.Modified);
             form.Undo();
-            Assert.NotEqual(Color.Black.ToArgb(), Argb(Shown(), 50, 80));
+            form.Undo();
+            Assert.Equal(Color.Black.ToArgb(), Argb(Shown(), 15, 15));
+            Assert.NotEqual(Color.Black.ToArgb(), Argb(Shown(), 160, 15));
             Assert.Equal(path, Configuration.Instance.FilesMRU[0]);
         }
 
