@@ -315,7 +315,6 @@ namespace Syrevo
 
         void ShowSketch(Sketch theSketch)
         {
-            canvas.DropHandles();
             Sketch.Instance.CurrentLayer.Dispose();
             Sketch.Instance = theSketch;
             theSketch.Modified = false;
