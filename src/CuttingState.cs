@@ -42,6 +42,8 @@ namespace Syrevo
             {
                 using (Graphics g = Graphics.FromImage(img))
                 {
+                    // An empty layer has no image, and its piece stays blank.
+                    if (Sketch.Instance.CurrentLayer.GetImage() != null)
                     g.DrawImage(
                              Sketch.Instance.CurrentLayer.GetImage(),
                               0, 0,

@@ -293,7 +293,7 @@ namespace Syrevo
 
                 if (!textEditer.Transparent)
                 {
-                    Brush LBrush = new SolidBrush(textEditer.BackColor);
+                    using (Brush LBrush = new SolidBrush(textEditer.BackColor))
                     TheGraphics.FillRectangle(LBrush, x, y, width, height);
                 }
 

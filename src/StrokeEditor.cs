@@ -107,11 +107,11 @@ namespace Syrevo
 		{
 			added = !newDraw;
 			Dispose();
+			theStroke = oneStroke;
 			if (oneStroke == null)
 				return;
 			if (oneStroke.CurrentShape == "Pencil" || oneStroke.CurrentShape == "Image")
 				return;
-			theStroke = oneStroke;
 			if (oneStroke.MultiplePoints)
 			{
 				for (int i = 0; i < oneStroke.PolyPoints.Count; i++)

@@ -316,6 +316,9 @@ namespace Syrevo.Tests
         [Fact]
         public void DeleteCutAndCopyNeedASelection()
         {
+            form.ChooseTool("Cut");
+            Drag(5, 5, 30, 30);
+            form.CopyToCB();
             form.ChooseTool("FilledRect");
             Drag(10, 10, 50, 50);
             form.ChooseTool("Cut");
