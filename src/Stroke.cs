@@ -192,8 +192,8 @@ namespace Syrevo
             // A dashed outline the size of the image marks the selection.
             Pen lPen = new Pen(Color.DarkCyan, 1.5f);
             lPen.DashStyle = System.Drawing.Drawing2D.DashStyle.Dash;
-            TheGraphics.DrawRectangle(lPen, oneStroke.StartPoint.X, oneStroke.StartPoint.Y, (oneStroke.ImageForSelection).Width
-                , (oneStroke.ImageForSelection).Height);
+            TheGraphics.DrawRectangle(lPen, oneStroke.StartPoint.X, oneStroke.StartPoint.Y, oneStroke.ImageForSelection.Width
+                , oneStroke.ImageForSelection.Height);
             lPen.Dispose();
         }
         void DrawImage(StrokeInfo oneStroke)
@@ -260,12 +260,12 @@ namespace Syrevo
             // CloseAllFigures joins the arcs for the other sides.
             if (width > radius + 2 * oneStroke.PenWidth)
             {
-                gp.AddLine((float)x + circleWidth + (float)oneStroke.PenWidth, y, (float)x + (float)width - radius - (float)oneStroke.PenWidth, y);
+                gp.AddLine(x + circleWidth + oneStroke.PenWidth, y, x + width - radius - oneStroke.PenWidth, y);
             }
 
-            gp.AddArc((float)x + (float)width - radius, y, radius, radius, 270, 90);
-            gp.AddArc((float)x + (float)width - radius, (float)y + (float)height - radius, radius, radius, 0, 90);
-            gp.AddArc(x, (float)y + (float)height - radius, radius, radius, 90, 90);
+            gp.AddArc(x + width - radius, y, radius, radius, 270, 90);
+            gp.AddArc(x + width - radius, y + height - radius, radius, radius, 0, 90);
+            gp.AddArc(x, y + height - radius, radius, radius, 90, 90);
             gp.AddArc(x, y, radius, radius, 180, 90);
             gp.CloseAllFigures();
             return gp;
