@@ -44,8 +44,7 @@ namespace Syrevo
             if (polyPoints.Count < 2)
                 return;
             Pen pen = new Pen(PenColor, PenWidth);
-            Point[] lines = polyPoints.ToArray();
-            theGraphics.DrawLines(pen, lines);
+            theGraphics.DrawLines(pen, polyPoints.ToArray());
             pen.Dispose();
         }
 
