@@ -29,25 +29,25 @@ namespace Syrevo
         private void InitializeComponent()
         {
             this.components = new System.ComponentModel.Container();
-            this.pictureBox1 = new System.Windows.Forms.PictureBox();
+            this.pictureBoxPenColor = new System.Windows.Forms.PictureBox();
             this.colorDialog1 = new System.Windows.Forms.ColorDialog();
             this.pictureBoxBackGround = new System.Windows.Forms.PictureBox();
             this.toolTip1 = new System.Windows.Forms.ToolTip(this.components);
-            ((System.ComponentModel.ISupportInitialize)(this.pictureBox1)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(this.pictureBoxPenColor)).BeginInit();
             ((System.ComponentModel.ISupportInitialize)(this.pictureBoxBackGround)).BeginInit();
             this.SuspendLayout();
             // 
-            // pictureBox1
+            // pictureBoxPenColor
             // 
-            this.pictureBox1.BackColor = System.Drawing.Color.White;
-            this.pictureBox1.BorderStyle = System.Windows.Forms.BorderStyle.Fixed3D;
-            this.pictureBox1.Location = new System.Drawing.Point(2, 2);
-            this.pictureBox1.Name = "pictureBox1";
-            this.pictureBox1.Size = new System.Drawing.Size(23, 23);
-            this.pictureBox1.TabIndex = 1;
-            this.pictureBox1.TabStop = false;
-            this.toolTip1.SetToolTip(this.pictureBox1, "Pen color");
-            this.pictureBox1.Click += new System.EventHandler(this.pictureBox1_Click);
+            this.pictureBoxPenColor.BackColor = System.Drawing.Color.White;
+            this.pictureBoxPenColor.BorderStyle = System.Windows.Forms.BorderStyle.Fixed3D;
+            this.pictureBoxPenColor.Location = new System.Drawing.Point(2, 2);
+            this.pictureBoxPenColor.Name = "pictureBoxPenColor";
+            this.pictureBoxPenColor.Size = new System.Drawing.Size(23, 23);
+            this.pictureBoxPenColor.TabIndex = 1;
+            this.pictureBoxPenColor.TabStop = false;
+            this.toolTip1.SetToolTip(this.pictureBoxPenColor, "Pen color");
+            this.pictureBoxPenColor.Click += new System.EventHandler(this.pictureBoxPenColor_Click);
             // 
             // pictureBoxBackGround
             // 
@@ -64,13 +64,13 @@ namespace Syrevo
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 12F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
-            this.Controls.Add(this.pictureBox1);
+            this.Controls.Add(this.pictureBoxPenColor);
             this.Controls.Add(this.pictureBoxBackGround);
             this.Name = "ColorPicker";
             this.Size = new System.Drawing.Size(258, 38);
             this.toolTip1.SetToolTip(this, "Double click to edit color.\r\nColor is persistent.");
             this.Load += new System.EventHandler(this.ColorPicker_Load);
-            ((System.ComponentModel.ISupportInitialize)(this.pictureBox1)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(this.pictureBoxPenColor)).EndInit();
             ((System.ComponentModel.ISupportInitialize)(this.pictureBoxBackGround)).EndInit();
             this.ResumeLayout(false);
 
@@ -78,7 +78,7 @@ namespace Syrevo
 
         #endregion
 
-        private System.Windows.Forms.PictureBox pictureBox1;
+        private System.Windows.Forms.PictureBox pictureBoxPenColor;
         private System.Windows.Forms.ColorDialog colorDialog1;
         private System.Windows.Forms.ToolTip toolTip1;
         private System.Windows.Forms.PictureBox pictureBoxBackGround;

@@ -81,7 +81,7 @@ namespace Syrevo
                 this.Controls.Add(onePicture);
             }
             
-            pictureBox1.BackColor = Configuration.Instance.SelectionInfo.PenColor;
+            pictureBoxPenColor.BackColor = Configuration.Instance.SelectionInfo.PenColor;
             pictureBoxBackGround.BackColor = Configuration.Instance.BackgroundColor;
         }
 
@@ -97,7 +97,7 @@ namespace Syrevo
             else
             {
                 Configuration.Instance.SelectionInfo.PenColor = ((PictureBox)sender).BackColor;
-                pictureBox1.BackColor = Configuration.Instance.SelectionInfo.PenColor;
+                pictureBoxPenColor.BackColor = Configuration.Instance.SelectionInfo.PenColor;
             }
             // Raised after Configuration is updated, so handlers read the new colour.
             if (OnColorChanged != null)
@@ -125,7 +125,7 @@ namespace Syrevo
                 else
                 {
                     Configuration.Instance.SelectionInfo.PenColor = colorDialog1.Color;
-                    pictureBox1.BackColor = colorDialog1.Color;
+                    pictureBoxPenColor.BackColor = colorDialog1.Color;
                 }
                 ((PictureBox)sender).BackColor = colorDialog1.Color;
                 ColorList[int.Parse(((PictureBox)sender).Name)] = colorDialog1.Color;
@@ -145,7 +145,7 @@ namespace Syrevo
             LoadColor();
         }        
        
-        private void pictureBox1_Click(object sender, EventArgs e)
+        private void pictureBoxPenColor_Click(object sender, EventArgs e)
         {
             pictureBoxBackGround.BorderStyle = BorderStyle.None;
         }
